@@ -5,6 +5,8 @@ using UnityEngine;
 
 public static class Host
 {
+    private static LeaderboardController leaderboard;
+
     public static void Main(string[] args)
     {
         var mode = args.Length > 3 ? args[3] : "";
@@ -23,7 +25,7 @@ public static class Host
         SceneHelper.CurrentScene = "Main Menu";
         var loader = new GameObject();
         loader.AddComponent<HudMessageReceiver>();
-        loader.AddComponent<LeaderboardController>();
+        leaderboard = loader.AddComponent<LeaderboardController>();
         loader.AddComponent<UltraPoorPlugin>();
     }
 
@@ -54,7 +56,13 @@ public static class Host
         var points = MonoSingleton<FinalRank>.Instance.totalPoints;
         Console.WriteLine("Level P: " + points);
         GameProgressSaver.AddMoney(points);
-        var leaderboard = UnityEngine.Object.FindObjectOfType<LeaderboardController>();
-        (mode == "cybergrind" ? leaderboard.SubmitCyberGrindScore : (Action)leaderboard.SubmitLevelScore)();
+        if (mode == "cybergrind")
+        {
+            leaderboard.SubmitCyberGrindScore();
+        }
+        else
+        {
+            leaderboard.SubmitLevelScore();
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Plain stand-ins for the hosts: BepInEx, the Unity engine and the game. RunFrame plays a frame.
+// Plain stand-ins for the hosts: BepInEx, the Unity engine and the game.
 using System;
 using System.Collections;
 using System.Collections.Generic;
