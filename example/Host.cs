@@ -9,13 +9,11 @@ public static class Host
 
     public static void Main(string[] args)
     {
-        var mode = args.Length > 3 ? args[3] : "";
-        GameProgressSaver.AddMoney(1000);
         Load();
-        RunFrames(int.Parse(args.Length > 0 ? args[0] : "5"));
-        StartLevel(int.Parse(args.Length > 2 ? args[2] : "100"), mode);
-        RunFrames(int.Parse(args.Length > 1 ? args[1] : "60"));
-        EndLevel(mode);
+        RunFrames(int.Parse(args[0]));
+        StartLevel(int.Parse(args[2]), "");
+        RunFrames(int.Parse(args[1]));
+        EndLevel("");
         RunFrames(60);
         Console.WriteLine("Money: " + GameProgressSaver.GetMoney());
     }
@@ -32,6 +30,7 @@ public static class Host
     public static void StartLevel(int points, string mode)
     {
         SceneHelper.CurrentScene = "Level";
+        UnityEngine.Object.Live.RemoveAll(behaviour => behaviour.gameObject != leaderboard.gameObject);
         SceneHelper.IsPlayingCustom = mode == "custom";
         var level = new GameObject();
         level.AddComponent<StatsManager>().levelStarted = true;

@@ -51,7 +51,7 @@ namespace P_Loss
                         {
                             Player.gameObject.AddComponent<MoneyUnnegativerMono>();
                         }
-                        // Set even when no NewMovement was found, so the search runs once and
+                        // Set even when no NewMovement was found, so the search runs once a level and
                         // MoneyPatch then finds no component.
                         RanThing = true;
                         Debug.Log("MoneyNetaiverMono added!");
@@ -67,6 +67,10 @@ namespace P_Loss
                         timer = 0f;
                         
                     }
+                }
+                else
+                {
+                    RanThing = false;
                 }
             }
             catch(Exception) { }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using UnityEngine;
 
 namespace BepInEx
 {
@@ -12,7 +13,7 @@ namespace BepInEx
         public BepInPlugin(string GUID, string Name, string Version) { }
     }
 
-    public class BaseUnityPlugin : UnityEngine.MonoBehaviour { }
+    public class BaseUnityPlugin : MonoBehaviour { }
 }
 
 namespace UnityEngine
@@ -89,7 +90,7 @@ namespace UnityEngine
     }
 }
 
-public class MonoSingleton<T> : UnityEngine.MonoBehaviour
+public class MonoSingleton<T> : MonoBehaviour
 {
     public static T Instance => FindObjectOfType<T>();
 }
@@ -131,9 +132,9 @@ public class FinalRank : MonoSingleton<FinalRank>
     public int totalPoints;
 }
 
-public class NewMovement : UnityEngine.MonoBehaviour { }
+public class NewMovement : MonoBehaviour { }
 
-public class LeaderboardController : UnityEngine.MonoBehaviour
+public class LeaderboardController : MonoBehaviour
 {
     public void SubmitLevelScore() => Console.WriteLine("Level score submitted");
 

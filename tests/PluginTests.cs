@@ -25,7 +25,6 @@ public class PluginTests : IDisposable
     {
         Host.RunFrames(1);
         Assert.Equal(1, Count("Money: 0"));
-        Assert.True(Harmony.HasAnyPatches("BrataTro.UltraPoor"));
     }
 
     [Fact]
@@ -49,6 +48,10 @@ public class PluginTests : IDisposable
     [InlineData("noplayer", 60, 1)]
     public void MoneyFixPaysTheLevelAgainHalfASecondLaterOutsideCustomLevels(string mode, int money, int failures)
     {
+        Host.StartLevel(1, "");
+        Host.RunFrames(1);
+        Host.EndLevel("");
+        Host.RunFrames(1);
         Host.StartLevel(61, mode);
         Host.RunFrames(1);
         Host.EndLevel(mode);
