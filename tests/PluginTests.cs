@@ -21,7 +21,7 @@ public class PluginTests : IDisposable
     private int Count(string text) => output.ToString().Split(text).Length - 1;
 
     [Fact]
-    public void LoadPatchesTheGameAndLogsTheMoney()
+    public void LoadStartsThePluginAndLogsTheMoney()
     {
         Host.RunFrames(1);
         Assert.Equal(1, Count("Money: 0"));
