@@ -1,5 +1,4 @@
 // An example host: loads the plugin as BepInEx would and plays the game.
-using System;
 using P_Loss;
 using UnityEngine;
 

@@ -1,8 +1,5 @@
 // Plain stand-ins for the hosts: BepInEx, the Unity engine and the game.
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using HarmonyLib;
 using P_Loss;
 using Xunit;
