@@ -13,7 +13,7 @@ namespace P_Loss
         private float timer = 0f;
         private const float updateInterval = 0.001f;
         private bool RanThing = false;
-        private float RanThing2 = 0f;
+        private float warningFrames = 0f;
 
 
         public void Start()
@@ -29,10 +29,10 @@ namespace P_Loss
             if (SceneHelper.CurrentScene == "Main Menu") 
             { 
                 // Shown for the first 250 menu frames only; the counter never resets.
-                if (RanThing2 < 250)
+                if (warningFrames < 250)
                 {
                     MonoSingleton<HudMessageReceiver>.Instance.SendHudMessage("The UltraDebt mod makes the total amount of P you will recive from a level go down by 1 every millisecond (It can go Negative) \n using a alternate save or a backup of your save is reccomended.", "", "", 0, true);
-                    RanThing2++;
+                    warningFrames++;
                     
                 }
                 
