@@ -12,7 +12,7 @@ namespace P_Loss
     {
         private float timer = 0f;
         private const float updateInterval = 0.001f;
-        private bool RanThing = false;
+        private bool playerSearched = false;
         private float warningFrames = 0f;
 
 
@@ -43,17 +43,17 @@ namespace P_Loss
                 if (MonoSingleton<StatsManager>.Instance.levelStarted)
                 {
                     timer += Time.deltaTime;
-                    if (RanThing == false)
+                    if (playerSearched == false)
                     {
                         NewMovement Player = UnityEngine.Object.FindObjectOfType<NewMovement>();
                         Debug.Log("New Movement may or may not have been found");
-                        if (Player != null && RanThing == false)
+                        if (Player != null && playerSearched == false)
                         {
                             Player.gameObject.AddComponent<MoneyUnnegativerMono>();
                         }
                         // Set even when no NewMovement was found, so the search runs once a level and
                         // MoneyPatch then finds no component.
-                        RanThing = true;
+                        playerSearched = true;
                         Debug.Log("MoneyNetaiverMono added!");
                     }
                     if (timer >= updateInterval)
@@ -70,7 +70,7 @@ namespace P_Loss
                 }
                 else
                 {
-                    RanThing = false;
+                    playerSearched = false;
                 }
             }
             catch(Exception) { }
