@@ -129,9 +129,9 @@ namespace P_Loss
         {
             Debug.Log("Fixed Money");
             // Read before the wait; the addition applies to this same object half a second later.
-            GameProgressMoneyAndGear var = GameProgressSaver.GetGeneralProgress();
+            GameProgressMoneyAndGear progress = GameProgressSaver.GetGeneralProgress();
             yield return new WaitForSeconds(0.5f);
-            var.money = var.money + money; 
+            progress.money = progress.money + money; 
         }
 
     }
